@@ -604,7 +604,7 @@ namespace Adv3CybenexEditor
                         Data[i1] = (Byte)Levels[i][i1];
                     }
                     
-                    FileStream FS = new FileStream("AdvCybenexLevels\\"+GetLevelID(i)+".bin", FileMode.Create, FileAccess.Write);
+                    FileStream FS = new FileStream(Path.Combine("AdvCybenexLevels", GetLevelID(i) + ".bin"), FileMode.Create, FileAccess.Write);
                     FS.Write(Data, 0, Data.Length);
                     FS.Close();
                     try
@@ -621,12 +621,18 @@ namespace Adv3CybenexEditor
             }
         }
 
-        public static void ExportLevelToBitmap(Bitmap Level)
+        public static void ExportLevelToBitmap(LevelDisplay LevelDisplay, Bitmap Level)
         {
+            int Current = CurrentLevel;
             for (int i = 0; i < 110; i++)
             {
+                CurrentLevel = i;
+                LevelDisplay.Render();
+                LevelDisplay.DrawToBitmap(Level, new Rectangle(0, 0, Level.Width, Level.Height));
                 Level.Save(GetLevelID(i) + ".bmp");
             }
+            CurrentLevel = Current;
+            LevelDisplay.Render();
         }
 
         public static void PowerstoRight()
