@@ -186,10 +186,18 @@ namespace Adv3CybenexEditor
             LevelSwap FirstView = new LevelSwap(), SecondView = new LevelSwap();
             FirstView.Location = new Point(8, 36);
             SecondView.Location = new Point(272, 36);
-            First.SelectedIndexChanged += delegate { FirstView.StoreLevel(First.SelectedIndex); FirstView.Render(First.SelectedIndex); };
-            Second.SelectedIndexChanged += delegate { SecondView.StoreLevel(Second.SelectedIndex); SecondView.Render(Second.SelectedIndex); };
             First.SelectedIndex = 0;
             Second.SelectedIndex = 1;
+            EventHandler Preview = delegate
+            {
+                FirstView.StoreLevel(First.SelectedIndex);
+                FirstView.Render(First.SelectedIndex);
+                SecondView.StoreLevel(Second.SelectedIndex);
+                SecondView.Render(Second.SelectedIndex);
+            };
+            Preview(null, null);
+            First.SelectedIndexChanged += Preview;
+            Second.SelectedIndexChanged += Preview;
 
             Button SwapButton = new Button();
             SwapButton.Text = "Swap";
@@ -197,10 +205,7 @@ namespace Adv3CybenexEditor
             SwapButton.Click += delegate
             {
                 Level.SwapLevels(First.SelectedIndex, Second.SelectedIndex);
-                FirstView.StoreLevel(First.SelectedIndex);
-                FirstView.Render(First.SelectedIndex);
-                SecondView.StoreLevel(Second.SelectedIndex);
-                SecondView.Render(Second.SelectedIndex);
+                Preview(null, null);
                 ShowLevel();
             };
 
