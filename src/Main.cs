@@ -270,13 +270,13 @@ namespace Adv3CybenexEditor
             Menu.DropDownItems.Add(Clear);
         }
 
-        private void AddViewItem(ToolStripMenuItem Menu, string Text, Action<bool> SetStatus)
+        private void AddViewItem(ToolStripMenuItem Menu, string Text, Action<bool> SetFlag)
         {
             ToolStripMenuItem Item = new ToolStripMenuItem(Text);
             Item.CheckOnClick = true;
             Item.CheckedChanged += delegate
             {
-                SetStatus(Item.Checked);
+                SetFlag(Item.Checked);
                 ShowLevel();
             };
             Menu.DropDownItems.Add(Item);
