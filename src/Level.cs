@@ -135,6 +135,16 @@ namespace Adv3CybenexEditor
             for (int i = 0; i < 110; i++) // compress all of the 110 levels and store them in the banks
             {
                 CompressLevel(Levels[i]); // compress each level using the data in the Levels array.
+
+                // a level that does not fit in what is left of its bank stops the save before the ROM is changed
+                int FreeSpace = ((i < 40) || ((i >= 60) && (i < 80))) ? BankL.Length - CountL : (i < 60) ? BankX.Length - CountX : BankH.Length - CountH;
+                if (LevelSize > FreeSpace)
+                {
+                    PowerstoRight();
+                    Main.SetStatus(Color.Red, string.Format("ROM not saved! Level {0} does not fit in its bank.", GetLevelID(i)));
+                    return;
+                }
+
                 for (int i2 = 0; i2 < LevelSize; i2++)
                 {
                     if ((i < 40) || ((i >= 60) && (i < 80)))

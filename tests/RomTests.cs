@@ -77,6 +77,29 @@ namespace Adv3CybenexEditor.Tests
         }
 
         [Fact]
+        public void LevelsThatOverflowTheirBankAreNotSaved()
+        {
+            string Rom = Editor.OpenStandIn();
+            byte[] Saved = File.ReadAllBytes(Rom);
+            for (int l = 40; l < 60; l++) // 20 levels of single tiles, 229 bytes each in a bank of 4559
+            {
+                for (int i = 0; i < 224; i++)
+                    Level.Levels[l][i] = (i / 16 + i % 16) % 2 == 0 ? (int)Block.Blocks.Rock : (int)Block.Blocks.Tree;
+                for (int i = 158; i < 192; i += 16) // the powers sit in the HUD columns
+                {
+                    Level.Levels[l][i] = (int)Block.Power.ArrowPower;
+                    Level.Levels[l][i + 1] = (int)Block.Power.BridgePower;
+                }
+            }
+            int[][] Edited = Editor.CopyLevels();
+
+            Editor.Menu("File", "Save ROM");
+            Assert.Equal("ROM not saved! Level 9-5 does not fit in its bank.", Main.ProgramStatus.Text);
+            Assert.Equal(Edited, Level.Levels.ToArray()); // the powers are back in the HUD columns
+            Assert.Equal(Saved, File.ReadAllBytes(Rom));
+        }
+
+        [Fact]
         public void RevisionOneTableIsReadAndWritten()
         {
             string Rom = Editor.Blank(1);
