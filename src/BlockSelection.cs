@@ -333,29 +333,33 @@ namespace Adv3CybenexEditor
 
         private void DrawStringGFX(bool Layer, string Text, float Font, Color Back, Color Fore, int x, int y)
         {
-            if (Layer == true)
+            using (Font TextFont = new Font("Arial", Font, FontStyle.Bold))
+            using (SolidBrush BackBrush = new SolidBrush(Back), ForeBrush = new SolidBrush(Fore))
             {
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 0, y - 1);
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 1, y - 1);
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 1, y + 0);
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 1, y + 1);
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 0, y + 1);
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x - 1, y + 1);
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x - 1, y + 0);
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x - 1, y - 1);
-                FirstDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Fore), x, y);
-            }
-            else
-            {
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 0, y - 1);
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 1, y - 1);
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 1, y + 0);
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 1, y + 1);
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x + 0, y + 1);
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x - 1, y + 1);
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x - 1, y + 0);
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Back), x - 1, y - 1);
-                SecondDraw.DrawString(Text, new Font("Arial", Font, FontStyle.Bold), new SolidBrush(Fore), x, y);
+                if (Layer == true)
+                {
+                    FirstDraw.DrawString(Text, TextFont, BackBrush, x + 0, y - 1);
+                    FirstDraw.DrawString(Text, TextFont, BackBrush, x + 1, y - 1);
+                    FirstDraw.DrawString(Text, TextFont, BackBrush, x + 1, y + 0);
+                    FirstDraw.DrawString(Text, TextFont, BackBrush, x + 1, y + 1);
+                    FirstDraw.DrawString(Text, TextFont, BackBrush, x + 0, y + 1);
+                    FirstDraw.DrawString(Text, TextFont, BackBrush, x - 1, y + 1);
+                    FirstDraw.DrawString(Text, TextFont, BackBrush, x - 1, y + 0);
+                    FirstDraw.DrawString(Text, TextFont, BackBrush, x - 1, y - 1);
+                    FirstDraw.DrawString(Text, TextFont, ForeBrush, x, y);
+                }
+                else
+                {
+                    SecondDraw.DrawString(Text, TextFont, BackBrush, x + 0, y - 1);
+                    SecondDraw.DrawString(Text, TextFont, BackBrush, x + 1, y - 1);
+                    SecondDraw.DrawString(Text, TextFont, BackBrush, x + 1, y + 0);
+                    SecondDraw.DrawString(Text, TextFont, BackBrush, x + 1, y + 1);
+                    SecondDraw.DrawString(Text, TextFont, BackBrush, x + 0, y + 1);
+                    SecondDraw.DrawString(Text, TextFont, BackBrush, x - 1, y + 1);
+                    SecondDraw.DrawString(Text, TextFont, BackBrush, x - 1, y + 0);
+                    SecondDraw.DrawString(Text, TextFont, BackBrush, x - 1, y - 1);
+                    SecondDraw.DrawString(Text, TextFont, ForeBrush, x, y);
+                }
             }
         }
 
