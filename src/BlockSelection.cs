@@ -67,7 +67,7 @@ namespace Adv3CybenexEditor
         public Bitmap ResizeBitmap(Bitmap b, int nWidth, int nHeight)
         {
             Bitmap result = new Bitmap(nWidth, nHeight);
-            using (Graphics g = Graphics.FromImage((System.Drawing.Image)result))
+            using (Graphics g = Graphics.FromImage(result))
                 g.DrawImage(b, 0, 0, nWidth, nHeight);
             return result;
         }
@@ -178,9 +178,9 @@ namespace Adv3CybenexEditor
             y *= TileHeight;
 
             Rectangle block = new Rectangle(Tile % TilesPerColumn * TileWidth, Tile / TilesPerColumn * TileHeight, TileWidth, TileHeight);
-            Rectangle overlay = new Rectangle(73 % TilesPerColumn * TileWidth, 73 / TilesPerColumn * TileHeight, TileWidth, TileHeight);
-            Rectangle overlay1 = new Rectangle(74 % TilesPerColumn * TileWidth, 74 / TilesPerColumn * TileHeight, TileWidth, TileHeight);
-            Rectangle overlay2 = new Rectangle(72 % TilesPerColumn * TileWidth, 72 / TilesPerColumn * TileHeight, TileWidth, TileHeight);
+            Rectangle TileArrowUp = new Rectangle(73 % TilesPerColumn * TileWidth, 73 / TilesPerColumn * TileHeight, TileWidth, TileHeight);
+            Rectangle TileArrowDown = new Rectangle(74 % TilesPerColumn * TileWidth, 74 / TilesPerColumn * TileHeight, TileWidth, TileHeight);
+            Rectangle TileArrowRight = new Rectangle(72 % TilesPerColumn * TileWidth, 72 / TilesPerColumn * TileHeight, TileWidth, TileHeight);
             Rectangle BlankTile = new Rectangle(Block.GetBlock(64) % TilesPerColumn * TileWidth, Block.GetBlock(64) / TilesPerColumn * TileHeight, TileWidth, TileHeight);
             Rectangle Dest = new Rectangle(x, y, TileWidth, TileHeight);
 
@@ -312,13 +312,13 @@ namespace Adv3CybenexEditor
                         DrawLineGFX("Down", x, y);
                         break;
                     case 32:
-                        FirstDraw.DrawImage(Tileset, Dest, overlay2, GraphicsUnit.Pixel);
+                        FirstDraw.DrawImage(Tileset, Dest, TileArrowRight, GraphicsUnit.Pixel);
                         break;
                     case 33:
-                        FirstDraw.DrawImage(Tileset, Dest, overlay, GraphicsUnit.Pixel);
+                        FirstDraw.DrawImage(Tileset, Dest, TileArrowUp, GraphicsUnit.Pixel);
                         break;
                     case 34:
-                        FirstDraw.DrawImage(Tileset, Dest, overlay1, GraphicsUnit.Pixel);
+                        FirstDraw.DrawImage(Tileset, Dest, TileArrowDown, GraphicsUnit.Pixel);
                         break;
                 }
             }
