@@ -50,9 +50,6 @@ namespace Adv3CybenexEditor
             y *= TileHeight;
 
             Rectangle cur = new Rectangle((Tile % TilesetTilesPerColumn) * TileWidth, (Tile / TilesetTilesPerColumn) * TileHeight, TileWidth, TileHeight);
-            Rectangle heart = new Rectangle((73 % TilesetTilesPerColumn) * TileWidth, (73 / TilesetTilesPerColumn) * TileHeight, TileWidth, TileHeight);
-            Rectangle lololocked = new Rectangle((74 % TilesetTilesPerColumn) * TileWidth, (74 / TilesetTilesPerColumn) * TileHeight, TileWidth, TileHeight);
-            Rectangle lizard = new Rectangle((72 % TilesetTilesPerColumn) * TileWidth, (72 / TilesetTilesPerColumn) * TileHeight, TileWidth, TileHeight);
             Rectangle ground = new Rectangle((Block.GetBlock(64) % TilesetTilesPerColumn) * TileWidth, (Block.GetBlock(64) / TilesetTilesPerColumn) * TileHeight, TileWidth, TileHeight);
             Rectangle dest = new Rectangle(x, y, TileWidth, TileHeight);
 
