@@ -27,7 +27,7 @@ namespace Adv3CybenexEditor
         {
             Rectangle cur = new Rectangle((Tile % TilesPerColumn) * TileWidth, (Tile / TilesPerColumn) * TileHeight, TileWidth, TileHeight);
             Rectangle ground = new Rectangle((Block.GetBlock(64) % TilesPerColumn) * TileWidth, (Block.GetBlock(64) / TilesPerColumn) * TileHeight, TileWidth, TileHeight);
-            Rectangle dest = new Rectangle((0) % TilesPerColumn * TileWidth, (0) / TilesPerColumn * TileHeight, TileWidth, TileHeight);
+            Rectangle dest = new Rectangle(0, 0, TileWidth, TileHeight);
 
             FirstDraw.DrawImage(Tileset, dest, cur, GraphicsUnit.Pixel);
 
