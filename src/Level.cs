@@ -108,7 +108,7 @@ namespace Adv3CybenexEditor
             int[] BankL = new int[SaveLimit];
             int[] BankX = new int[4559];
             int[] BankH = new int[7393];
-            int CountL = 0, CountX = 0, CountH = 0, count = 0, count2 = 0, count3 = 0;
+            int CountL = 0, CountX = 0, CountH = 0, WrittenL = 0, WrittenX = 0, WrittenH = 0;
 
             PowerstoBottom();
             for (int i = 0; i < BankL.Length; i++)
@@ -150,17 +150,17 @@ namespace Adv3CybenexEditor
                     if ((i < 40) || ((i >= 60) && (i < 80)))
                     {
                         BankL[CountL + i2] = Com[i2];
-                        count++;
+                        WrittenL++;
                     }
                     else if ((i >= 40) && (i < 60))
                     {
                         BankX[CountX + i2] = Com[i2];
-                        count2++;
+                        WrittenX++;
                     }
                     else
                     {
                         BankH[CountH + i2] = Com[i2];
-                        count3++;
+                        WrittenH++;
                     }
                 }
 
@@ -224,7 +224,7 @@ namespace Adv3CybenexEditor
             {
                 RomHandler.SetData(0x1A31F + i, BankH[i]);
             }
-            Main.SetStatus(Color.Red, string.Format("ROM saved! {0}/{1} bytes written.",(count + count2 +count3), 0x526E));
+            Main.SetStatus(Color.Red, string.Format("ROM saved! {0}/{1} bytes written.",(WrittenL + WrittenX + WrittenH), 0x526E));
             PowerstoRight();
         }
 
