@@ -513,8 +513,7 @@ namespace Adv3CybenexEditor
                 }
             }
 
-            int Address = upperAddress + lowerAddress;
-            return Address;
+            return upperAddress + lowerAddress;
         }
 
         public static void SetLevelData(int level, int index, int value)
