@@ -198,9 +198,9 @@ namespace Adv3CybenexEditor
             // Check Tile Data Number
             switch (TileData)
             {
-                // Heart (208)
+                // Cybenex (208)
                 case 208:
-                // Hearts
+                // Enemies
                 case 128:
                 case 129:
                 case 130:
@@ -319,7 +319,7 @@ namespace Adv3CybenexEditor
             // If Sprites are enabled
             if (Main.EnableSpritesStatus)
             {
-                // if the TileData is ( Heart OR Hearts )
+                // if the TileData is ( Cybenex OR an Enemy )
                 if (TileData == 208 || (TileData >= 128 && TileData <= 163))
                 {
                     FirstDraw.FillRectangle(
